@@ -412,10 +412,17 @@ using Firebase.RemoteConfig;
 									_obs.j = j;
 									_obs.setType(themeColors[colorInd], size, colorInd == playerController.colorType);
 
+									// Only the 13 regular columns get colliders enabled; the extra
+									// columns on each side stay non-colliding.
+									if (i - offset > 0 && i - offset < regularCount + 1)
+									{
+											_obs.GetComponent<Collider2D>().enabled = true;
+									}
+
 									if (data[j, i].Contains("@"))
 									{
 											int[] motionArray = new int[6];
-											for (int ind = 1; ind < bundle.Length; ind++)
+											for (int ind = 1; ind < bundle.Length && ind <= motionArray.Length; ind++)
 											{
 													// Motion values past the sixth are ignored; missing
 													// ones stay 0.
@@ -423,13 +430,6 @@ using Firebase.RemoteConfig;
 											}
 							
 											_obs.SetMotionElements(motionArray[0], motionArray[1], motionArray[2], motionArray[3], motionArray[4], motionArray[5]);
-									}
-
-									// Only the 13 regular columns get colliders enabled; the extra
-									// columns on each side stay non-colliding.
-									if (i - offset > 0 && i - offset < regularCount + 1)
-									{
-											_obs.GetComponent<Collider2D>().enabled = true;
 									}
 							}
 					}

@@ -13,7 +13,7 @@ public class LineSpawner : MonoBehaviour {
         }
         
         if(other.gameObject.CompareTag("Creator")) {
-            DestroyObject(other);
+            DestroyObject(other.gameObject);
             levelGenerator.CreateObstaclesOnALine(other.GetComponent<Obstacle>().j);
         }
     }
