@@ -79,7 +79,7 @@ using Firebase.RemoteConfig;
 
 			/// <summary>
 			/// Each version string loses its dots and only the first three digits are weighted 100,
-			/// 10 and 1, so "1.2.3" gives 123; a fourth digit would overflow the three-slot arrays.
+			/// 10 and 1, so "1.2.3" gives 123; further digits are ignored.
 			/// </summary>
 			private void SortLevels() {
 					string active_version = FirebaseRemoteConfig.GetValue("app_version").StringValue.Replace(".", string.Empty);
@@ -91,7 +91,7 @@ using Firebase.RemoteConfig;
 					int serverVersion = 0;
 					int modifyVersion = 0;
 					int clientVersion = 0;
-					for (int i = 0; i < active_version.Length; i++)
+					for (int i = 0; i < active_version.Length && i < 3; i++)
 					{
 							int.TryParse(active_version.Substring(i, 1), out server[i]);
 							switch (i)
@@ -107,7 +107,7 @@ using Firebase.RemoteConfig;
 											break;
 							}
 					}
-					for (int i = 0; i < modify_version.Length; i++)
+					for (int i = 0; i < modify_version.Length && i < 3; i++)
 					{
 							int.TryParse(modify_version.Substring(i, 1), out modify[i]);
 							switch (i)
@@ -123,7 +123,7 @@ using Firebase.RemoteConfig;
 											break;
 							}
 					}
-					for (int i = 0; i < client_version.Length; i++)
+					for (int i = 0; i < client_version.Length && i < 3; i++)
 					{
 							int.TryParse(client_version.Substring(i, 1), out client[i]);
 							switch (i)
@@ -230,11 +230,12 @@ using Firebase.RemoteConfig;
 					data = getTextData(levelNumber);
 					// Characters 4-5 of the entry are the theme number, so the entry must be at
 					// least six characters long; an unparsable theme falls back to "01".
-					ParseColors(int.TryParse(levelOrder[lvlOrderNo].Substring(4, 2), out int result) ? result.ToString("00") : "01");
+					ParseColors(int.TryParse(levelOrder[lvlOrderNo].Trim().Substring(4, 2), out int result) ? result.ToString("00") : "01");
 					// A theme with fewer than three colours cannot cover the indexes used below,
 					// so theme 01 is loaded instead.
 					if (themeColors.Count < 3)
 					{
+							currentTheme = "01";
 							ParseColors("01");
 					}
 					// Colours must be parsed first, since the player colour is indexed into

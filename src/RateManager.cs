@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 public class RateManager : MonoBehaviour {
 
 	private static void setLastDate() {
-		SaveLoadManager.setLastRate(System.DateTime.Now.ToString());
+		SaveLoadManager.setLastRate(System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 	/// <summary>
 	/// Days since the last prompt: 14 after a store visit (status 2), 1 after status 1, 7 after a
@@ -21,9 +21,8 @@ public class RateManager : MonoBehaviour {
 				return true;
 		}
 
-		// The date is saved and parsed with the current culture, so a culture change between runs
-		// can make Parse throw.
-		DateTime lastData = DateTime.Parse(last);
+		// The date is saved and parsed with the invariant culture, so the device's culture does not matter.
+		DateTime lastData = DateTime.Parse(last, System.Globalization.CultureInfo.InvariantCulture);
 		int max = Math.Abs((lastData - DateTime.Now).Days);
 
 		if (SaveLoadManager.getRateStatus() == 2)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -88,7 +89,7 @@ public class LaunchAndAdminTests : GameTest
     {
         Assert.True(RateManager.isCooledDown());
         SaveLoadManager.setRateStatus(status);
-        SaveLoadManager.setLastRate(DateTime.Now.AddDays(-daysAgo).ToString());
+        SaveLoadManager.setLastRate(DateTime.Now.AddDays(-daysAgo).ToString(CultureInfo.InvariantCulture));
         Assert.Equal(cooledDown, RateManager.isCooledDown());
     }
 

@@ -40,9 +40,13 @@ public class ThemeAndOrderTests : GameTest
         Assert.Equal(Html("#0B3954"), Level.gradientBG.material.values["_Color2"]);
     }
 
-    [Fact]
-    public void ThemeOfUnderThreeColoursFallsBackToTheme01()
+    [Theory]
+    [InlineData("0")]
+    [InlineData("1")]
+    public void ThemeOfUnderThreeColoursFallsBackToTheme01(string themeSet)
     {
+        FirebaseRemoteConfig.SetValue("chosen_theme_set", themeSet);
+        FirebaseRemoteConfig.SetValue("theme_set_1", "02");
         FirebaseRemoteConfig.SetValue("theme_02", "#000000,#FFFFFF");
         SaveLoadManager.increaseLevel();
         EnterGame();
@@ -50,9 +54,14 @@ public class ThemeAndOrderTests : GameTest
         Assert.Equal(Html("#141414"), Camera.main.backgroundColor);
     }
 
-    [Fact]
-    public void MatchingVersionStoresTheRemoteOrder()
+    [Theory]
+    [InlineData("1.0.0")]
+    [InlineData("1.10.0")]
+    public void MatchingVersionStoresTheRemoteOrder(string version)
     {
+        Application.version = version;
+        FirebaseRemoteConfig.SetValue("app_version", version);
+        FirebaseRemoteConfig.SetValue("modify_version", version);
         EnterGame();
         Assert.Equal("101-01,001-02,022-03", SaveLoadManager.getLevelOrder());
     }
