@@ -64,7 +64,7 @@ public class GameManager : MonoBehaviour
         playerController.gameOverAnimation();
         isRunning = false;
         cameraRigid.velocity = Vector2.zero;
-        uiManager.gamOverAnimation(isContinueUsed ? (Action)uiManager.openRestartPanel : uiManager.openContinuePanel);
+        uiManager.gameOverAnimation(isContinueUsed ? (Action)uiManager.openRestartPanel : uiManager.openContinuePanel);
     }
 
     public void resetGame(bool isContinue)

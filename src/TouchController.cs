@@ -11,7 +11,7 @@ public class TouchController : MonoBehaviour {
     /// Positions carry +10 z so the player stays on its own depth layer.
     /// </summary>
     Vector3 original_pos = Vector3.forward * 10;
-    Vector3 firsTouch_Pos = Vector3.zero;
+    Vector3 firstTouch_Pos = Vector3.zero;
     Vector3 lastTouch_Pos = Vector3.zero;
     Vector3 m_offset = Vector3.zero;
     Vector3 dist = Vector3.zero;
@@ -33,7 +33,7 @@ public class TouchController : MonoBehaviour {
 
     void Start() {
         player_rigid.MovePosition(transform.localPosition + Vector3.forward * 10);
-        firsTouch_Pos = transform.localPosition + Vector3.forward * 10;
+        firstTouch_Pos = transform.localPosition + Vector3.forward * 10;
         lastTouch_Pos = transform.localPosition + Vector3.forward * 10;
         original_pos = transform.localPosition + Vector3.forward * 10;
     }
@@ -47,7 +47,7 @@ public class TouchController : MonoBehaviour {
         m_offset = Vector3.zero;
         original_pos = Vector3.zero;
         player_rigid.MovePosition(transform.localPosition + Vector3.forward * 10);
-        firsTouch_Pos = transform.localPosition + Vector3.forward * 10;
+        firstTouch_Pos = transform.localPosition + Vector3.forward * 10;
         lastTouch_Pos = transform.localPosition + Vector3.forward * 10;
         original_pos = transform.localPosition + Vector3.forward * 10;
     }
@@ -70,8 +70,8 @@ public class TouchController : MonoBehaviour {
         Vector3 mousePos = Input.mousePosition;
         Vector3 newPosition = Camera.main.ScreenToWorldPoint(mousePos);
         newPosition.z = 0;
-        firsTouch_Pos = newPosition - Camera.main.transform.position;
-        lastTouch_Pos = firsTouch_Pos;
+        firstTouch_Pos = newPosition - Camera.main.transform.position;
+        lastTouch_Pos = firstTouch_Pos;
     }
     
     public void OnUp() {
@@ -89,10 +89,10 @@ public class TouchController : MonoBehaviour {
         newPosition.z = 0;
         
         lastTouch_Pos = newPosition - Camera.main.transform.position;
-        dist = lastTouch_Pos - firsTouch_Pos;
+        dist = lastTouch_Pos - firstTouch_Pos;
         original_pos = dist + m_offset;
         // Resetting to the first touch keeps the drag measured from the touch-down point, not from
         // the previous frame.
-        lastTouch_Pos = firsTouch_Pos;
+        lastTouch_Pos = firstTouch_Pos;
     }
 }

@@ -317,7 +317,7 @@ public class UIManager : MonoBehaviour
     #endregion
 
     #region Animation&Timer
-    public void gamOverAnimation(Action onComplete)
+    public void gameOverAnimation(Action onComplete)
     {
         // Slow motion must start before the duration below is read. The duration is then 1.5 * 0.2
         // = 0.3 scaled seconds, which is 1.5 real seconds.
