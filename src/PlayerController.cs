@@ -74,11 +74,11 @@ public class PlayerController : MonoBehaviour {
 		}
 
 		if (collision.gameObject.CompareTag("Enemy")) {
-			Obstacle tempObstacle = collision.gameObject.GetComponent<Obstacle>();
-			if(collision.gameObject.GetComponent<Obstacle>() != null) {
+			Obstacle obstacle = collision.gameObject.GetComponent<Obstacle>();
+			if(obstacle != null) {
 				// Records the row below the hit obstacle as the restart row and raises bestHeight
 				// if more rows were cleared.
-				LevelGenerator.gameOverLine = tempObstacle.j + 1;
+				LevelGenerator.gameOverLine = obstacle.j + 1;
 				if(GameManager.instance.levelGenerator.bestHeight < GameManager.instance.levelGenerator.data_column_length - LevelGenerator.gameOverLine)					
 					GameManager.instance.levelGenerator.bestHeight = GameManager.instance.levelGenerator.data_column_length - LevelGenerator.gameOverLine;
 			}

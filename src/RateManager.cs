@@ -22,20 +22,20 @@ public class RateManager : MonoBehaviour {
 		}
 
 		// The date is saved and parsed with the invariant culture, so the device's culture does not matter.
-		DateTime lastData = DateTime.Parse(last, System.Globalization.CultureInfo.InvariantCulture);
-		int max = Math.Abs((lastData - DateTime.Now).Days);
+		DateTime lastDate = DateTime.Parse(last, System.Globalization.CultureInfo.InvariantCulture);
+		int days = Math.Abs((lastDate - DateTime.Now).Days);
 
 		if (SaveLoadManager.getRateStatus() == 2)
 		{
-				return max >= 14;
+				return days >= 14;
 		}
 		else if (SaveLoadManager.getRateStatus() == 1)
 		{
-				return max >= 1;
+				return days >= 1;
 		}
 		else if(SaveLoadManager.getRateStatus() == 0)
 		{
-				return max >= 7;
+				return days >= 7;
 		}
 		return false;
 	}

@@ -10,7 +10,7 @@ public class TouchController : MonoBehaviour {
     /// <summary>
     /// Positions carry +10 z so the player stays on its own depth layer.
     /// </summary>
-    Vector3 original_pos = Vector3.forward * 10;
+    Vector3 target_pos = Vector3.forward * 10;
     Vector3 firstTouch_Pos = Vector3.zero;
     Vector3 lastTouch_Pos = Vector3.zero;
     Vector3 m_offset = Vector3.zero;
@@ -35,7 +35,7 @@ public class TouchController : MonoBehaviour {
         player_rigid.MovePosition(transform.localPosition + Vector3.forward * 10);
         firstTouch_Pos = transform.localPosition + Vector3.forward * 10;
         lastTouch_Pos = transform.localPosition + Vector3.forward * 10;
-        original_pos = transform.localPosition + Vector3.forward * 10;
+        target_pos = transform.localPosition + Vector3.forward * 10;
     }
 
     public void SetActive(bool isActive) {
@@ -45,18 +45,18 @@ public class TouchController : MonoBehaviour {
         }
         player_rigid.velocity = Vector2.zero;
         m_offset = Vector3.zero;
-        original_pos = Vector3.zero;
+        target_pos = Vector3.zero;
         player_rigid.MovePosition(transform.localPosition + Vector3.forward * 10);
         firstTouch_Pos = transform.localPosition + Vector3.forward * 10;
         lastTouch_Pos = transform.localPosition + Vector3.forward * 10;
-        original_pos = transform.localPosition + Vector3.forward * 10;
+        target_pos = transform.localPosition + Vector3.forward * 10;
     }
     
     void calculatePos() {
         my_pos = transform.localPosition;
         // Each physics step moves the rigidbody 60% of the remaining distance to the target.
-        Vector2 newPos = original_pos - my_pos;
-        player_rigid.MovePosition((Vector2)player_rigid.position + newPos * 0.6f);
+        Vector2 toTarget = target_pos - my_pos;
+        player_rigid.MovePosition(player_rigid.position + toTarget * 0.6f);
     }
     
     public void OnDown() {
@@ -90,7 +90,7 @@ public class TouchController : MonoBehaviour {
         
         lastTouch_Pos = newPosition - Camera.main.transform.position;
         dist = lastTouch_Pos - firstTouch_Pos;
-        original_pos = dist + m_offset;
+        target_pos = dist + m_offset;
         // Resetting to the first touch keeps the drag measured from the touch-down point, not from
         // the previous frame.
         lastTouch_Pos = firstTouch_Pos;
