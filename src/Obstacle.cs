@@ -5,9 +5,9 @@ public class Obstacle : MonoBehaviour {
     public int i, j;
     public Rigidbody2D rigid;
 
-    private float rot;
-    private float ent;
-    private float bmrg;
+    private float angularSpeed;
+    private float entryDelay;
+    private float boomerangRate;
 
     private float startingTime;
 
@@ -26,13 +26,13 @@ public class Obstacle : MonoBehaviour {
         switch (pattern)
         {
             case 1:
-                rigid.MovePosition(startPos + spdVec * Mathf.Sin((Time.time - startingTime) * 0.5f * bmrg) - symmetricVec * Mathf.Cos((Time.time - startingTime) * 0.5f * bmrg) + symmetricVec);
+                rigid.MovePosition(startPos + spdVec * Mathf.Sin((Time.time - startingTime) * 0.5f * boomerangRate) - symmetricVec * Mathf.Cos((Time.time - startingTime) * 0.5f * boomerangRate) + symmetricVec);
                 break;
             case 2:
-                rigid.MovePosition(startPos + spdVec * Mathf.Sin((Time.time - startingTime) * 0.5f * bmrg) + symmetricVec * bmrg * 0.2f * Mathf.Sin((Time.time - startingTime) * bmrg));
+                rigid.MovePosition(startPos + spdVec * Mathf.Sin((Time.time - startingTime) * 0.5f * boomerangRate) + symmetricVec * boomerangRate * 0.2f * Mathf.Sin((Time.time - startingTime) * boomerangRate));
                 break;
             default:
-                rigid.MovePosition(startPos + spdVec * Mathf.Sin((Time.time - startingTime) * 0.5f * bmrg));
+                rigid.MovePosition(startPos + spdVec * Mathf.Sin((Time.time - startingTime) * 0.5f * boomerangRate));
                 break;
         }
     }
@@ -59,9 +59,9 @@ public class Obstacle : MonoBehaviour {
             rigid.drag = 0;
         }
         
-        rot = (float)rotation * 5;
-        ent = (float)entryTime / 10;
-        bmrg = (float)boomerang / 10;
+        angularSpeed = rotation * 5;
+        entryDelay = (float)entryTime / 10;
+        boomerangRate = (float)boomerang / 10;
     }
     
     private IEnumerator ApplyMotion(float time) {
@@ -74,8 +74,8 @@ public class Obstacle : MonoBehaviour {
         yield return new WaitForFixedUpdate();
         startPos = rigid.position;
         GetComponent<Collider2D>().enabled = true;
-        rigid.angularVelocity = rot;
-        if(Mathf.Abs(bmrg) > Mathf.Epsilon) {
+        rigid.angularVelocity = angularSpeed;
+        if(Mathf.Abs(boomerangRate) > Mathf.Epsilon) {
             startingTime = Time.time;
             hasContinuousMotion = true;
         } else {
@@ -84,7 +84,7 @@ public class Obstacle : MonoBehaviour {
     }
     
     public void TriggerMotion() {
-        StartCoroutine(ApplyMotion(ent));
+        StartCoroutine(ApplyMotion(entryDelay));
     }
 
     void OnCollisionEnter2D(Collision2D other) {
