@@ -174,7 +174,7 @@ using Firebase.RemoteConfig;
 									{
 											currentLevel = SaveLoadManager.getLevel();
 											no = themes[UnityEngine.Random.Range(0, themes.Length)];
-											currentTheme = (no);
+											currentTheme = no;
 									}
 									else
 									{
@@ -222,7 +222,6 @@ using Firebase.RemoteConfig;
 					int lvlOrderNo = (_level - 1) % levelOrder.Length;
 			
 					allObstacles = new List<Obstacle>();
-					allObstacles.Clear();
 			
 					levelNumber = levelOrder[lvlOrderNo].Trim().Substring(0, 3);
 					GameManager.instance.uiManager.setLevelTexts(_level);
@@ -286,13 +285,13 @@ using Firebase.RemoteConfig;
 					string _txt = BuildManager.isBuildModeActive ? BuildManager.csvText : GetLevelFromResources(level);
 					// Parse the raw csv text into the grid data
 					string[] _lines = _txt.Trim().Split('\n');
-					int _l = _lines.Length;
-					int _c = _lines[0].Trim().Split(';').Length;
-					string[,] _data = new string[_l, _c];
-					for (int y = 0; y < _l; ++y)
+					int _rowCount = _lines.Length;
+					int _columnCount = _lines[0].Trim().Split(';').Length;
+					string[,] _data = new string[_rowCount, _columnCount];
+					for (int y = 0; y < _rowCount; ++y)
 					{
 							string[] _contents = _lines[y].Trim().Split(';'); // E;O;O;O;O;O;O;O;O;O
-							for (int x = 0; x < _c; ++x)
+							for (int x = 0; x < _columnCount; ++x)
 							{
 									if (!string.IsNullOrEmpty(_contents[x])) 
 									{
@@ -315,7 +314,7 @@ using Firebase.RemoteConfig;
 					data_line_length = data.GetLength(1) - 1;
 					data_column_length = data.GetLength(0);
 			
-					total_width = 6.8250003f;
+					total_width = regularCount * obs_width;
 					// The space left after the 6.825-unit band of obstacles is split into 13 gaps,
 					// so step is one obstacle plus one gap.
 					gap_width = (screen_width - total_width) / regularCount;
@@ -389,17 +388,17 @@ using Firebase.RemoteConfig;
 							{
 									string[] bundle = data[j, i].Split('@');
 							
-									char c = bundle[0][0];
-									char d = bundle[0][1];
+									char shapeChar = bundle[0][0];
+									char colorChar = bundle[0][1];
 																		
-									int shapeInd = getShapeIndex(c);
-									int colorInd = int.TryParse(d.ToString(), out int result) ? result : 0;
+									int shapeInd = getShapeIndex(shapeChar);
+									int colorInd = int.TryParse(colorChar.ToString(), out int result) ? result : 0;
 									if (_isBicolorModeOn)
 									{
 											// In two-colour mode the digit only matters for
 											// matching: the player's digit maps to colour 0,
 											// anything else to colour 1.
-											colorInd = (d == data[0, 0][1]) ? 0 : 1;
+											colorInd = (colorChar == data[0, 0][1]) ? 0 : 1;
 									}
 									int size = 1;
 									if (bundle[0].Length > 2)
