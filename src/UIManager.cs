@@ -109,7 +109,7 @@ public class UIManager : MonoBehaviour
             continuePanelType = 0;
         }
 
-        if (SaveLoadManager.getAdminRights() == 55)
+        if (SaveLoadManager.isAdmin())
         {
             fpsIndicator.SetActive(true);
             buildButton.SetActive(true);
@@ -224,7 +224,7 @@ public class UIManager : MonoBehaviour
 
     public void setLevelTexts(int i)
     {
-        txts.txt_lvlStart.text = (i).ToString();
+        txts.txt_lvlStart.text = i.ToString();
         txts.txt_lvlEnd.text = (i + 1).ToString();
         txts.txt_welcome.text = txts.txt_restartStage.text = "STAGE " + SaveLoadManager.getLevel();
         txts.txt_csvCode.text = GameManager.instance.levelGenerator.levelNumber;
